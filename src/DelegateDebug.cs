@@ -1,0 +1,27 @@
+/*
+ * Static log of Entry records, each pairing an int context with a message. Log has an empty body,
+ * so calling it leaves logItems unchanged.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class DelegateDebug
+{
+	public struct Entry
+	{
+		public Entry( int context, string message )
+		{
+			this.context = context;
+			this.message = message;
+		}
+
+		public int context;
+		public string message;
+	}
+
+	public static LinkedList<Entry> logItems = new LinkedList<Entry>();
+
+	public static void Log( GameObject context, string format, params object[] args)
+	{
+	}
+}

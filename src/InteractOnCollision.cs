@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class InteractOnCollision : MonoBehaviour {
+	
+	void OnCollisionEnter (Collision col)
+	{
+		col.gameObject.SendMessage("DoInteraction", SendMessageOptions.DontRequireReceiver);
+	}
+}

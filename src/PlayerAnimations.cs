@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class PlayerAnimations : MonoBehaviour 
+{
+
+	public void Start () 
+	{
+	}
+
+	[SerializeField] Animation animRoot;
+
+	public void OnKeyPickup()
+	{
+	}
+}
