@@ -1,6 +1,6 @@
 /*
- * Static log of Entry records, each pairing an int context with a message. Log has an empty body,
- * so calling it leaves logItems unchanged.
+ * Static log of Entry records, each pairing an int context with a message. Log adds an Entry of the
+ * context's instance id and the formatted message.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -23,5 +23,6 @@ public static class DelegateDebug
 
 	public static void Log( GameObject context, string format, params object[] args)
 	{
+		logItems.AddLast( new Entry( context.GetInstanceID(), string.Format( format, args ) ) );
 	}
 }

@@ -27,7 +27,7 @@ public class ScaleTo : MonoBehaviour
 		iTween.ScaleTo( go, new Hashtable() { 
 			{ "scale", newScale }, 
 			{ "time", time }, 
-			{ "ease\tType", easingFunction }, 
+			{ "easeType", easingFunction }, 
 			{ "ignoretimescale", realtime } } );
 	}
 
@@ -39,7 +39,7 @@ public class ScaleTo : MonoBehaviour
 		iTween.ScaleFrom( go, new Hashtable() { 
 			{ "scale", from }, 
 			{ "time", time }, 
-			{ "ease\tType", easingFunction }, 
+			{ "easeType", easingFunction }, 
 			{ "ignoretimescale", realtime } } );
 	}
 
