@@ -35,19 +35,9 @@ public class Scene
 		return Obj( name, x, z ).AddComponent<T>();
 	}
 
-	// Adds a DelegateMessage to d, as the inspector would.
 	public static DelegateMessage Wire( Delegate d, GameObject target, string message, object argument = null )
 	{
-		var m = new DelegateMessage { target = target, message = message };
-		if( argument is int ) { m.argumentType = DelegateMessage.ArgumentType.Int; m.intArgument = (int)argument; }
-		if( argument is string ) { m.argumentType = DelegateMessage.ArgumentType.String; m.stringArgument = (string)argument; }
-		if( argument is Vector3 ) { m.argumentType = DelegateMessage.ArgumentType.Vector3; m.vectorArgument = (Vector3)argument; }
-		if( argument is GameObject ) { m.argumentType = DelegateMessage.ArgumentType.GameObject; m.objectArgument = (GameObject)argument; }
-		var events = new DelegateMessage[d.events.Length + 1];
-		d.events.CopyTo( events, 0 );
-		events[d.events.Length] = m;
-		d.events = events;
-		return m;
+		return Example.Wire( d, target, message, argument );
 	}
 
 	// Counts the runs of d.
