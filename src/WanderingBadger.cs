@@ -406,8 +406,9 @@ public class WanderingBadger : MonoBehaviour
 
 	void OnCollisionEnter( Collision col )
 	{
-		// Any collision resets the waypoints. A charge that hits something goes on to Seeking. Any
-		// other state, Seeking included, returns to Wandering after the daze.
+		// Any collision resets the waypoints. A charge that hits something goes on to Seeking, and
+		// asks for a path to the player to follow. Any other state, Seeking included, returns to
+		// Wandering after the daze.
 		lastWaypoint = null;
 		nextWaypoint = null;
 
@@ -429,6 +430,7 @@ public class WanderingBadger : MonoBehaviour
 		{
 			onChargeStop.Exec( this );
 			nextState = State.Seeking;
+			nav.targetPosition = targetPlayer.transform.position;
 		}
 		else
 		{
