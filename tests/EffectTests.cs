@@ -22,4 +22,51 @@ public class EffectTests : Scene
 		Engine.Frame( 30 );
 		Assert.Equal( Vector3.one, scaler.transform.localScale );
 	}
+
+	[Fact]
+	public void FlashingFlickersOrTintsAndRestores()
+	{
+		var flash = Add<FlashingObject>( "flash" );
+		flash.flashRate = 0.1f;
+		flash.flashDuration = 0.5f;
+		flash.startFlashingOnLoad = true;
+		var stopped = Count( flash.onStoppedFlashing );
+		var renderer = flash.gameObject.AddComponent<Renderer>();
+		Engine.Frame( 7 );
+		Assert.False( renderer.enabled );
+		Engine.Frame( 5 );
+		Assert.True( renderer.enabled );
+		Engine.Frame( 30 );
+		Assert.Equal( 1, stopped() );
+		Assert.True( renderer.enabled );
+
+		var material = new Material { color = Color.white };
+		renderer.sharedMaterial = material;
+		flash.flashType = FlashingObject.FlashType.Color;
+		flash.flashColor = Color.red;
+		flash.StartFlashing();
+		Engine.Frame( 6 );
+		Assert.Equal( Color.red, renderer.sharedMaterial.color );
+		Assert.Equal( Color.white, material.color );
+		Engine.Frame( 30 );
+		Assert.Same( material, renderer.sharedMaterial );
+	}
+
+	[Fact]
+	public void AnimationSpeedIsRandomOrFollowsTheForwardSpeed()
+	{
+		var walker = Box( "walker", 0, 0, false, true );
+		var animation = walker.AddComponent<Animation>();
+		animation.clip = new AnimationClip { name = "walk", length = 1 };
+		walker.AddComponent<RandomAnimRate>();
+		Engine.Frame();
+		Assert.InRange( animation["walk"].speed, 0.75f, 1.25f );
+
+		Engine.Set( walker.AddComponent<CharacterAnimation>(), "animRoot", animation );
+		Engine.Set( walker.GetComponent<CharacterAnimation>(), "maxAnimSpeed", 2 );
+		walker.rigidbody.velocity = new Vector3( 0, 0, 0.5f );
+		Engine.Frame( 2 );
+		Assert.Equal( 1, animation["walk"].speed );
+		Assert.True( animation.isPlaying );
+	}
 }
