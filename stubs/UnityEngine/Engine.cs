@@ -300,7 +300,7 @@ namespace UnityEngine
 			{
 				foreach( var f in t.GetFields( Members ) )
 				{
-					if( ( f.IsPublic && !f.IsNotSerialized || f.IsDefined( typeof( SerializeField ), false ) )
+					if( ( f.IsPublic && ( f.Attributes & FieldAttributes.NotSerialized ) == 0 || f.IsDefined( typeof( SerializeField ), false ) )
 						&& !typeof( System.Delegate ).IsAssignableFrom( f.FieldType ) && !f.IsInitOnly )
 					{
 						yield return f;
