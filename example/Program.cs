@@ -152,8 +152,6 @@ public static class Example
 	{
 		var m = new DelegateMessage { target = target, message = message };
 		if( argument is int ) { m.argumentType = DelegateMessage.ArgumentType.Int; m.intArgument = (int)argument; }
-		if( argument is string ) { m.argumentType = DelegateMessage.ArgumentType.String; m.stringArgument = (string)argument; }
-		if( argument is Vector3 ) { m.argumentType = DelegateMessage.ArgumentType.Vector3; m.vectorArgument = (Vector3)argument; }
 		if( argument is GameObject ) { m.argumentType = DelegateMessage.ArgumentType.GameObject; m.objectArgument = (GameObject)argument; }
 		d.events = d.events.Concat( new[] { m } ).ToArray();
 		return m;

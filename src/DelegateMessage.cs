@@ -25,7 +25,7 @@ public class DelegateMessage
 	public Vector3 vectorArgument;
 	public GameObject objectArgument;
 
-	public object Argument
+	object Argument
 	{
 		get
 		{

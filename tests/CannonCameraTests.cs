@@ -14,7 +14,7 @@ public class CannonCameraTests : Scene
 		timer.onPreFire.OnExec = () => order += "p";
 		timer.onFire.OnExec = () => order += "f";
 		var cannon = Add<Cannon>( "cannon" );
-		Wire( timer.onFire, cannon.gameObject, "DoFireCannon" );
+		Example.Wire( timer.onFire, cannon.gameObject, "DoFireCannon" );
 		var ball = Engine.Prefab( "ball" );
 		ball.AddComponent<Collider>();
 		ball.AddComponent<Rigidbody>().mass = 2;

@@ -14,7 +14,7 @@ public class EventTests : Scene
 		Engine.Frame();
 		bool activeAtCallback = false;
 		source.onSelected.OnExec = () => activeAtCallback = lamp.activeInHierarchy;
-		Wire( source.onSelected, events.gameObject, "DeactivateObject", lamp );
+		Example.Wire( source.onSelected, events.gameObject, "DeactivateObject", lamp );
 		int logged = DelegateDebug.logItems.Count;
 
 		source.OnSelected();
@@ -33,7 +33,7 @@ public class EventTests : Scene
 	public void AMissingReceiverIsAnErrorOnlyWhenAsked()
 	{
 		var source = Add<MainMenuOption>( "source" );
-		Wire( source.onSelected, Obj( "deaf" ), "Hear" );
+		Example.Wire( source.onSelected, Obj( "deaf" ), "Hear" );
 		var errors = new StringWriter();
 		var stderr = System.Console.Error;
 		System.Console.SetError( errors );

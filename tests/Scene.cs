@@ -35,11 +35,6 @@ public class Scene
 		return Obj( name, x, z ).AddComponent<T>();
 	}
 
-	public static DelegateMessage Wire( Delegate d, GameObject target, string message, object argument = null )
-	{
-		return Example.Wire( d, target, message, argument );
-	}
-
 	// Counts the runs of d.
 	public static Func<int> Count( Delegate d )
 	{

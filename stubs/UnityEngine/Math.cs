@@ -22,7 +22,6 @@ namespace UnityEngine
 		public float x, y;
 		public Vector2( float x, float y ) { this.x = x; this.y = y; }
 		public static Vector2 zero { get { return new Vector2( 0, 0 ); } }
-		public float sqrMagnitude { get { return x * x + y * y; } }
 	}
 
 	public struct Vector3

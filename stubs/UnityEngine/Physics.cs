@@ -79,7 +79,6 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		public Vector3 normal;
-		public Vector3 point;
 	}
 
 	public class Collision
@@ -165,7 +164,7 @@ namespace UnityEngine
 
 		static Collision Hit( Collider other, Vector3 normal )
 		{
-			return new Collision { gameObject = other.gameObject, collider = other, contacts = new[] { new ContactPoint { normal = normal, point = other.transform.position } } };
+			return new Collision { gameObject = other.gameObject, collider = other, contacts = new[] { new ContactPoint { normal = normal } } };
 		}
 
 		// Overlapping or touching; normal points from b toward a along the axis of least overlap.

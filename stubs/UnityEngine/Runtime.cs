@@ -33,12 +33,7 @@ namespace UnityEngine
 	{
 		None,
 		Return,
-		Escape,
-		Space,
-		UpArrow,
-		DownArrow,
-		LeftArrow,
-		RightArrow
+		Escape
 	}
 
 	public static class Input
@@ -121,7 +116,7 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public float speed = 1;
 		public float time;
-		public bool playing;
+		internal bool playing;
 		public bool isPlaying { get { return playing && time * speed < clip.length; } }
 	}
 
