@@ -51,13 +51,6 @@ public class DelegateMessage
 			return;
 		}
 
-		if( argumentType == ArgumentType.None )
-		{
-			target.SendMessage( message, options );
-		}
-		else
-		{
-			target.SendMessage( message, Argument, options );
-		}
+		target.SendMessage( message, Argument, options );
 	}
 }

@@ -23,12 +23,7 @@ public class Waypoint : MonoBehaviour
 {
 	public List<Connection> Connections = new List<Connection>();
 
-	bool enabledNode = true;
-	public bool Enabled
-	{
-		get { return enabledNode; }
-		set { enabledNode = value; }
-	}
+	public bool Enabled { get; set; } = true;
 
 	void OnEnable()
 	{
