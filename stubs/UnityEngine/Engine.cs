@@ -237,7 +237,7 @@ namespace UnityEngine
 		internal static void Call( Component c, string method )
 		{
 			var m = FindMethod( c.GetType(), method, null );
-			if( m != null && m.GetParameters().Length == 0 )
+			if( m != null )
 			{
 				Invoke( c, m, null );
 			}
@@ -281,11 +281,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				var result = m.Invoke( c, args );
-				if( result is IEnumerator && c is MonoBehaviour )
-				{
-					( (MonoBehaviour)c ).StartCoroutine( (IEnumerator)result );
-				}
+				m.Invoke( c, args );
 			}
 			catch( TargetInvocationException e )
 			{

@@ -109,7 +109,7 @@ namespace UnityEngine
 				body.transform.position += body.velocity * dt;
 			}
 
-			var colliders = Engine.objects.SelectMany( g => g.components.OfType<Collider>() ).Where( c => c.Live ).ToList();
+			var colliders = LiveColliders();
 			var now = new HashSet<Tuple<Collider, Collider, bool>>();
 			for( int i = 0; i < colliders.Count; i++ )
 			{
@@ -160,6 +160,11 @@ namespace UnityEngine
 				}
 			}
 			contacts = now;
+		}
+
+		static List<Collider> LiveColliders()
+		{
+			return Engine.objects.SelectMany( g => g.components.OfType<Collider>() ).Where( c => c.Live ).ToList();
 		}
 
 		static Collision Hit( Collider other, Vector3 normal )
@@ -256,7 +261,7 @@ namespace UnityEngine
 			var dir = direction.normalized;
 			float nearest = maxDistance;
 			var grow = new Vector3( radius, radius, radius );
-			foreach( var c in Engine.objects.SelectMany( g => g.components.OfType<Collider>() ).Where( c => c.Live ).ToList() )
+			foreach( var c in LiveColliders() )
 			{
 				if( ( layerMask & ( 1 << c.gameObject.layer ) ) == 0 )
 				{
