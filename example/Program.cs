@@ -1,9 +1,10 @@
 /*
  * The start: does the host's part that Unity plays for the game. It builds each level in code from
- * the project's own classes, loads "Menu", then reads standard input a line at a time: an optional
- * frame count (1 when absent), then tokens (name=value holds an axis, a KeyCode name presses that
- * key, any other word presses that button). It runs the frames and prints the loaded level, each
- * non-empty text and each player's position.
+ * the project's own classes, loads "Menu" (or the level its one argument names, as the editor plays
+ * one scene), then reads standard input a line at a time: an optional frame count (1 when absent),
+ * then tokens (name=value holds an axis, a KeyCode name presses that key, any other word presses
+ * that button). It runs the frames and prints the loaded level, each non-empty text and each
+ * player's position.
  */
 using System;
 using System.Collections.Generic;
@@ -15,10 +16,10 @@ public static class Example
 {
 	public static List<TextMesh> Texts = new List<TextMesh>();
 
-	public static void Main()
+	public static void Main( string[] args )
 	{
 		RegisterLevels();
-		Application.LoadLevel( "Menu" );
+		Application.LoadLevel( args.Length > 0 ? args[0] : "Menu" );
 		Engine.Frame();
 		Print();
 		string line;

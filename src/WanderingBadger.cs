@@ -407,8 +407,8 @@ public class WanderingBadger : MonoBehaviour
 	void OnCollisionEnter( Collision col )
 	{
 		// Any collision resets the waypoints. A charge that hits something goes on to Seeking, and
-		// asks for a path to the player to follow. Any other state, Seeking included, returns to
-		// Wandering after the daze.
+		// asks for a path to the player, if it is still there, to follow. Any other state, Seeking
+		// included, returns to Wandering after the daze.
 		lastWaypoint = null;
 		nextWaypoint = null;
 
@@ -430,7 +430,10 @@ public class WanderingBadger : MonoBehaviour
 		{
 			onChargeStop.Exec( this );
 			nextState = State.Seeking;
-			nav.targetPosition = targetPlayer.transform.position;
+			if( targetPlayer != null )
+			{
+				nav.targetPosition = targetPlayer.transform.position;
+			}
 		}
 		else
 		{

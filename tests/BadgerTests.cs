@@ -109,6 +109,7 @@ public class BadgerTests : Scene
 			Engine.Frame();
 		}
 		Assert.Equal( 1, bumped() );
+		Near( new Vector3( -5, 0, 0 ), badger.rigidbody.velocity, 0.5f );
 		Assert.False( badger.Wandering );
 		Engine.Frame( 30 );
 		Assert.True( badger.Wandering );

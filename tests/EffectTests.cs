@@ -40,14 +40,14 @@ public class EffectTests : Scene
 		Assert.Equal( 1, stopped() );
 		Assert.True( renderer.enabled );
 
-		var material = new Material { color = Color.white };
+		var material = new Material { color = Color.blue };
 		renderer.sharedMaterial = material;
 		flash.flashType = FlashingObject.FlashType.Color;
 		flash.flashColor = Color.red;
 		flash.StartFlashing();
 		Engine.Frame( 6 );
 		Assert.Equal( Color.red, renderer.sharedMaterial.color );
-		Assert.Equal( Color.white, material.color );
+		Assert.Equal( Color.blue, material.color );
 		Engine.Frame( 30 );
 		Assert.Same( material, renderer.sharedMaterial );
 	}
@@ -58,15 +58,15 @@ public class EffectTests : Scene
 		var walker = Box( "walker", 0, 0, false, true );
 		var animation = walker.AddComponent<Animation>();
 		animation.clip = new AnimationClip { name = "walk", length = 1 };
-		walker.AddComponent<RandomAnimRate>();
+		Engine.Set( walker.AddComponent<RandomAnimRate>(), "minSpeed", 1.25f );
 		Engine.Frame();
-		Assert.InRange( animation["walk"].speed, 0.75f, 1.25f );
+		Assert.Equal( 1.25f, animation["walk"].speed );
 
 		Engine.Set( walker.AddComponent<CharacterAnimation>(), "animRoot", animation );
-		Engine.Set( walker.GetComponent<CharacterAnimation>(), "maxAnimSpeed", 2 );
+		Engine.Set( walker.GetComponent<CharacterAnimation>(), "maxAnimSpeed", 3 );
 		walker.rigidbody.velocity = new Vector3( 0, 0, 0.5f );
 		Engine.Frame( 2 );
-		Assert.Equal( 1, animation["walk"].speed );
+		Near( 1.5f, animation["walk"].speed );
 		Assert.True( animation.isPlaying );
 	}
 }

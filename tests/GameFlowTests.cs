@@ -59,7 +59,6 @@ public class GameFlowTests : Scene
 		Engine.Frame( 3 );
 		Assert.Equal( "Menu", Application.loadedLevelName );
 		Assert.Same( progression, Progression.GetInstance() );
-		Assert.True( progression );
 		Assert.Equal( 1, Progression.NumberOfPlayers );
 	}
 

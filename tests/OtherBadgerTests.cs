@@ -12,10 +12,14 @@ public class OtherBadgerTests : Scene
 		return badger;
 	}
 
+	// As the game builds one: a rigidbody, and a larger trigger child that reaches out.
 	static PlayerMove Player( float x, float z )
 	{
 		var player = Box( "player", x, z ).AddComponent<PlayerMove>();
 		player.tag = "Player";
+		var reach = Box( "reach", x, z, true );
+		reach.transform.localScale = new Vector3( 2, 1, 2 );
+		reach.transform.parent = player.transform;
 		return player;
 	}
 

@@ -40,7 +40,7 @@ public class SoundTests : Scene
 		{
 			var source = sound.GetComponent<AudioSource>();
 			Assert.True( source.isPlaying );
-			Assert.InRange( source.pitch, 0.7f, 1.3f );
+			Assert.InRange( Mathf.Abs( source.pitch - 1 ), 1e-6f, 0.3f );
 		}
 	}
 

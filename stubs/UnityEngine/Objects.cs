@@ -244,8 +244,6 @@ namespace UnityEngine
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
-		public void SendMessage( string methodName ) { gameObject.SendMessage( methodName ); }
 		public void SendMessage( string methodName, object value ) { gameObject.SendMessage( methodName, value ); }
 		public void SendMessage( string methodName, SendMessageOptions options ) { gameObject.SendMessage( methodName, options ); }
 		public void SendMessage( string methodName, object value, SendMessageOptions options ) { gameObject.SendMessage( methodName, value, options ); }

@@ -11,7 +11,6 @@ namespace UnityEngine
 	public enum ForceMode
 	{
 		Force,
-		Acceleration,
 		Impulse,
 		VelocityChange
 	}
@@ -69,7 +68,6 @@ namespace UnityEngine
 			switch( mode )
 			{
 				case ForceMode.Force: acceleration += force / mass; break;
-				case ForceMode.Acceleration: acceleration += force; break;
 				case ForceMode.Impulse: velocity += force / mass; break;
 				case ForceMode.VelocityChange: velocity += force; break;
 			}
@@ -91,9 +89,8 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
+		// The transform of the rigidbody that the collider belongs to, when it has one.
+		public Transform transform { get { return collider == null ? null : ( collider.Body != null ? collider.Body.transform : collider.transform ); } }
 	}
 
 	public static class Physics
@@ -124,7 +121,8 @@ namespace UnityEngine
 						continue;
 					}
 					Vector3 normal;
-					if( !Touching( a, b, out normal ) )
+					float depth;
+					if( !Touching( a, b, out normal, out depth ) )
 					{
 						continue;
 					}
@@ -138,7 +136,7 @@ namespace UnityEngine
 						Engine.Send( b.gameObject, message, a );
 						continue;
 					}
-					Separate( a, bodyA, b, bodyB, normal );
+					Separate( a, bodyA, b, bodyB, normal, depth );
 					if( entered )
 					{
 						Engine.Send( a.gameObject, "OnCollisionEnter", Hit( b, normal ) );
@@ -172,10 +170,12 @@ namespace UnityEngine
 			return new Collision { gameObject = other.gameObject, collider = other, contacts = new[] { new ContactPoint { normal = normal } } };
 		}
 
-		// Overlapping or touching; normal points from b toward a along the axis of least overlap.
-		static bool Touching( Collider a, Collider b, out Vector3 normal )
+		// Overlapping or touching; the unit normal points from b toward a along the axis of least
+		// overlap, and depth is that overlap.
+		static bool Touching( Collider a, Collider b, out Vector3 normal, out float depth )
 		{
 			normal = Vector3.zero;
+			depth = 0;
 			Vector3 aMin = a.Min, aMax = a.Max, bMin = b.Min, bMax = b.Max;
 			float best = float.MaxValue;
 			for( int axis = 0; axis < 3; axis++ )
@@ -190,20 +190,17 @@ namespace UnityEngine
 					best = overlap;
 					float side = Get( aMin, axis ) + Get( aMax, axis ) >= Get( bMin, axis ) + Get( bMax, axis ) ? 1 : -1;
 					normal = Vector3.zero;
-					Set( ref normal, axis, side * Math.Max( overlap, 0 ) );
+					Set( ref normal, axis, side );
+					depth = Math.Max( overlap, 0 );
 				}
 			}
 			return true;
 		}
 
-		// Pushes the rigidbody sides out along normal (its length is the overlap) and stops their motion into each other.
-		static void Separate( Collider a, Rigidbody bodyA, Collider b, Rigidbody bodyB, Vector3 push )
+		// Pushes the rigidbody sides out by depth along the unit normal dir and stops their motion into each other.
+		static void Separate( Collider a, Rigidbody bodyA, Collider b, Rigidbody bodyB, Vector3 dir, float depth )
 		{
-			var dir = push.normalized;
-			if( dir.sqrMagnitude == 0 )
-			{
-				return;
-			}
+			var push = dir * depth;
 			float share = bodyA != null && bodyB != null ? 0.5f : 1f;
 			if( bodyA != null )
 			{
@@ -237,11 +234,6 @@ namespace UnityEngine
 		public static bool Raycast( Vector3 origin, Vector3 direction, out RaycastHit hit )
 		{
 			return Cast( origin, 0, direction, out hit, float.PositiveInfinity, -1 );
-		}
-
-		public static bool Raycast( Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance )
-		{
-			return Cast( origin, 0, direction, out hit, maxDistance, -1 );
 		}
 
 		public static bool Raycast( Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask )
@@ -289,7 +281,7 @@ namespace UnityEngine
 					continue;
 				}
 				nearest = enter;
-				hit = new RaycastHit { collider = c, distance = enter, point = origin + dir * enter };
+				hit = new RaycastHit { collider = c };
 			}
 			return hit.collider != null;
 		}
