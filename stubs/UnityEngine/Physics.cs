@@ -136,7 +136,7 @@ namespace UnityEngine
 						Engine.Send( b.gameObject, message, a );
 						continue;
 					}
-					Separate( a, bodyA, b, bodyB, normal, depth );
+					Separate( bodyA, bodyB, normal, depth );
 					if( entered )
 					{
 						Engine.Send( a.gameObject, "OnCollisionEnter", Hit( b, normal ) );
@@ -198,27 +198,25 @@ namespace UnityEngine
 		}
 
 		// Pushes the rigidbody sides out by depth along the unit normal dir and stops their motion into each other.
-		static void Separate( Collider a, Rigidbody bodyA, Collider b, Rigidbody bodyB, Vector3 dir, float depth )
+		static void Separate( Rigidbody bodyA, Rigidbody bodyB, Vector3 dir, float depth )
 		{
-			var push = dir * depth;
 			float share = bodyA != null && bodyB != null ? 0.5f : 1f;
-			if( bodyA != null )
+			Push( bodyA, dir, depth * share );
+			Push( bodyB, -dir, depth * share );
+		}
+
+		// Moves body by distance along the unit vector dir and takes away its velocity against dir.
+		static void Push( Rigidbody body, Vector3 dir, float distance )
+		{
+			if( body == null )
 			{
-				bodyA.transform.position += push * share;
-				var into = Vector3.Dot( bodyA.velocity, dir );
-				if( into < 0 )
-				{
-					bodyA.velocity -= dir * into;
-				}
+				return;
 			}
-			if( bodyB != null )
+			body.transform.position += dir * distance;
+			var into = Vector3.Dot( body.velocity, dir );
+			if( into < 0 )
 			{
-				bodyB.transform.position -= push * share;
-				var into = Vector3.Dot( bodyB.velocity, -dir );
-				if( into < 0 )
-				{
-					bodyB.velocity += dir * into;
-				}
+				body.velocity -= dir * into;
 			}
 		}
 
