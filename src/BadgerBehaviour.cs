@@ -37,7 +37,7 @@ public class BadgerBehaviour : MonoBehaviour {
 		float distanceToPlayerTwo = Vector3.Distance(transform.position, playerTwo.transform.position);
 		
 		Vector3 direction;
-		if (distanceToPlayerOne > distanceToPlayerTwo)
+		if (distanceToPlayerOne < distanceToPlayerTwo)
 		{
 			direction = playerOne.transform.position - transform.position;
 		}

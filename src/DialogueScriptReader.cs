@@ -6,6 +6,7 @@
  */
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class DialogueScriptReader : MonoBehaviour
 {
@@ -171,9 +172,9 @@ public class DialogueScriptReader : MonoBehaviour
 		{
 			var numericalString = contents.Substring( 1 );
 
-			// "~p~" and "~pabc~" use defaultPauseTime. This parse overload follows the current
-			// culture's number format.
-			if( !float.TryParse( numericalString, out pauseTime ) )
+			// "~p~" and "~pabc~" use defaultPauseTime. The number is read with a decimal point,
+			// whatever the machine's culture.
+			if( !float.TryParse( numericalString, NumberStyles.Float, CultureInfo.InvariantCulture, out pauseTime ) )
 			{
 				pauseTime = defaultPauseTime;
 			}

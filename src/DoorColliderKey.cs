@@ -100,8 +100,8 @@ public class DoorColliderKey : MonoBehaviour
 		foreach (GameObject g in visuals)
 		{
 			g.SendMessage("Open");
-			onOpened.Exec(this);
 		}
+		onOpened.Exec(this);
 	}
 		
 	private void Close()
@@ -111,8 +111,8 @@ public class DoorColliderKey : MonoBehaviour
 		foreach (GameObject g in visuals)
 		{
 			g.SendMessage("Close");
-			onClosed.Exec(this);
 		}
+		onClosed.Exec(this);
 	}
 
 	public void DoInteraction()

@@ -25,6 +25,7 @@ public class FlashingObject_ColorProxy : MonoBehaviour
 		Renderer r = GetComponent<Renderer>();
 		if (r != null && oldSharedMaterial != null)
 		{
+			Destroy(r.sharedMaterial);
 			r.sharedMaterial = oldSharedMaterial;
 			oldSharedMaterial = null;
 		}

@@ -55,6 +55,7 @@ public class Level : MonoBehaviour {
 		if (Progression.GetInstance() == null)
 		{
 			Debug.LogError ("Progression instance is null");
+			yield break;
 		}
 		Progression.GetInstance().LevelComplete();
 	}

@@ -4,6 +4,7 @@ public class MainMenu : MonoBehaviour
 {
 	public GameObject[] options;
 	public int currentOption = 0;
+	float lastVertical = 0;
 
 	public void Start()
 	{
@@ -32,15 +33,18 @@ public class MainMenu : MonoBehaviour
 		}
 	}
 
+	// A held stick or key moves the selection once, when it is pushed.
 	void Update_ChangeSelection()
 	{
 		int selection = currentOption;
-		if( Input.GetAxis( "P1_Vertical" ) > Mathf.Epsilon )
+		float vertical = Input.GetAxis( "P1_Vertical" );
+		if( vertical > Mathf.Epsilon && lastVertical <= Mathf.Epsilon )
 			selection--;
 
-		if( Input.GetAxis( "P1_Vertical" ) < -Mathf.Epsilon )
+		if( vertical < -Mathf.Epsilon && lastVertical >= -Mathf.Epsilon )
 			selection++;
 
+		lastVertical = vertical;
 		SetSelection( selection );
 	}
 

@@ -12,6 +12,7 @@ public class PlayerInteractionTrigger : MonoBehaviour
 	{
 		if( !data.action ) return;
 
+		contains.RemoveAll( m => m == null );
 		foreach( var c in contains )
 		{
 			c.BroadcastMessage( "DoInteraction", SendMessageOptions.DontRequireReceiver );

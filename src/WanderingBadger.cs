@@ -4,8 +4,8 @@
  * a path toward that player, and is knocked back and dazed after any collision. FixedUpdate
  * dispatches to the update for the current state, and all steering goes through MoveTowards, which
  * caps speed, turns, and on arrival advances the waypoints or changes state. ChargeAt starts the
- * wind-up coroutine, and collisions start the dazed coroutine. The path callbacks at the end set
- * or clear seekPath, and Delegate fields fire at each transition.
+ * wind-up coroutine, and collisions stop it and start the dazed coroutine. The path callbacks at
+ * the end set or clear seekPath, and Delegate fields fire at each transition.
  */
 using UnityEngine;
 
@@ -440,7 +440,9 @@ public class WanderingBadger : MonoBehaviour
 			nextState = State.Wandering;
 		}
 
-		// The bounce follows the first contact normal, scaled by dazedBounceForce.
+		// The bounce follows the first contact normal, scaled by dazedBounceForce. A wind-up or daze
+		// still running is stopped, so that it can't set its state over this one.
+		StopAllCoroutines();
 		StartCoroutine( DazedCoroutine( nextState, col.contacts[0].normal * dazedBounceForce ) );
 	}
 

@@ -97,6 +97,17 @@ public class BadgerTests : Scene
 	}
 
 	[Fact]
+	public void ABumpDuringTheWindUpEndsTheCharge()
+	{
+		var badger = Badger( 0, 0 );
+		Box( "wall", -1 );
+		badger.rigidbody.velocity = new Vector3( -5, 0, 0 );
+		badger.ChargeAt( Add<PlayerMove>( "player", 8 ) );
+		Engine.Frame( 60 );
+		Assert.True( badger.Seeking );
+	}
+
+	[Fact]
 	public void ABumpWhileWanderingDazesThenWandersAndADeadBadgerGoes()
 	{
 		Graph( 6, 0 );

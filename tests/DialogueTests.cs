@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,9 @@ public class DialogueTests : Scene
 	[Fact]
 	public void AScriptIsTypedWithItsCommandsAndFinishesOnce()
 	{
+		// Pauses are read with a decimal point, also where the culture writes a comma.
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo( "de-DE" );
 		var reader = Reader( "Hi~~~c~Yo~p0.1~!" );
 		reader.readDelay = 0.04f;
 		int finished = 0;
@@ -33,6 +37,7 @@ public class DialogueTests : Scene
 		Assert.False( reader.Running );
 		Assert.Equal( 1, finished );
 		Assert.Equal( 1, finishedLine() );
+		CultureInfo.CurrentCulture = culture;
 	}
 
 	[Fact]

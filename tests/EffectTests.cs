@@ -46,10 +46,12 @@ public class EffectTests : Scene
 		flash.flashColor = Color.red;
 		flash.StartFlashing();
 		Engine.Frame( 6 );
-		Assert.Equal( Color.red, renderer.sharedMaterial.color );
+		var tint = renderer.sharedMaterial;
+		Assert.Equal( Color.red, tint.color );
 		Assert.Equal( Color.blue, material.color );
 		Engine.Frame( 30 );
 		Assert.Same( material, renderer.sharedMaterial );
+		Assert.False( tint );
 	}
 
 	[Fact]

@@ -39,6 +39,13 @@ public class GameFlowTests : Scene
 		Engine.Frame();
 		Assert.Equal( "Intro", Application.loadedLevelName );
 		Assert.Equal( 2, Progression.NumberOfPlayers );
+
+		// A held stick moves one option, not one a frame.
+		var three = Add<MainMenu>( "three" );
+		three.options = new[] { Obj( "a" ), Obj( "b" ), Obj( "c" ) };
+		Input.SetAxis( "P1_Vertical", -1 );
+		Engine.Frame( 3 );
+		Assert.Equal( 1, three.currentOption );
 	}
 
 	[Fact]

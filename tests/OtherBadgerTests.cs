@@ -24,14 +24,14 @@ public class OtherBadgerTests : Scene
 	}
 
 	[Fact]
-	public void ABadgerWalksTowardAPlayerAndAnEvaporatingOneGoes()
+	public void ABadgerWalksTowardTheNearerPlayerAndAnEvaporatingOneGoes()
 	{
 		var badger = Walker<BadgerBehaviour>( 0, 0 );
 		Engine.Set( badger, "playerOne", Player( 0, 8 ) );
-		Engine.Set( badger, "playerTwo", Player( 0, 8 ) );
+		Engine.Set( badger, "playerTwo", Player( 0, -6 ) );
 		var ghost = Obj( "ghost" ).AddComponent<EvaporatingBadger>();
 		Engine.Frame( 50 );
-		Assert.True( badger.transform.position.z > 1 );
+		Assert.True( badger.transform.position.z < -1 );
 		Near( 0, badger.transform.position.x );
 		Engine.Frame( 170 );
 		Assert.True( ghost );

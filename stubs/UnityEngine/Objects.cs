@@ -83,9 +83,14 @@ namespace UnityEngine
 			{
 				Engine.destroyQueue.Add( go );
 			}
-			else if( obj != null )
+			else if( obj is Component )
 			{
 				Engine.DestroyComponent( (Component)obj );
+			}
+			else if( obj != null )
+			{
+				// An asset such as a Material: gone at once.
+				obj.destroyed = true;
 			}
 		}
 
