@@ -79,13 +79,14 @@ namespace UnityEngine
 		public static void Destroy( Object obj )
 		{
 			var go = obj as GameObject;
+			var component = obj as Component;
 			if( go != null )
 			{
 				Engine.destroyQueue.Add( go );
 			}
-			else if( obj is Component )
+			else if( component != null )
 			{
-				Engine.DestroyComponent( (Component)obj );
+				Engine.DestroyComponent( component );
 			}
 			else if( obj != null )
 			{
