@@ -15,7 +15,7 @@ public class Cannon : MonoBehaviour {
 	{
 		Transform srcInfo = (root == null ? transform : root);
 		
-		GameObject obj = (GameObject) Instantiate(prefab, srcInfo.position, srcInfo.transform.rotation);
+		GameObject obj = (GameObject) Instantiate(prefab, srcInfo.position, srcInfo.rotation);
 		if (obj && obj.rigidbody)
 		{
 			obj.rigidbody.AddForce(force, ForceMode.Impulse);

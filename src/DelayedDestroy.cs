@@ -9,13 +9,13 @@ public class DelayedDestroy : MonoBehaviour {
 		
 	public void DoDelayedDestroy()
 	{
-			StartCoroutine(Delayer());
+		StartCoroutine(Delayer());
 	}
 	
 	private IEnumerator Delayer()
 	{
-		gameObject.gameObject.GetComponent<WanderingBadger>().SetDead ();
+		GetComponent<WanderingBadger>().SetDead ();
 		yield return new WaitForSeconds(delay);
-		gameObject.gameObject.GetComponent<DestroyMe>().DoDestroyMe();
+		GetComponent<DestroyMe>().DoDestroyMe();
 	}
 }
