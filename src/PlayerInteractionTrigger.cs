@@ -44,7 +44,7 @@ public class PlayerInteractionTrigger : MonoBehaviour
 	{
 		contains.RemoveAll( m => m == null );
 
-		if( !contains.Remove( other.gameObject ) ) return;
+		contains.Remove( other.gameObject );
 	}
 	#endregion
 

@@ -261,7 +261,7 @@ public class WanderingBadger : MonoBehaviour
 				seekPath = null;
 				nav.targetPosition = targetPlayer.transform.position;
 			}
-			else if( seekPath != null && seekPath.StartNode != null )
+			else if( seekPath.StartNode != null )
 			{
 				var pos = seekPath.StartNode.transform.position;
 				pos.y = transform.position.y;
@@ -295,8 +295,6 @@ public class WanderingBadger : MonoBehaviour
 		}
 		else
 		{
-			var p = nextWaypoint.transform.position;
-			p.y = transform.position.y;
 			MoveTowards( nextWaypoint.transform.position );
 		}
 	}
