@@ -117,7 +117,7 @@ namespace UnityEngine
 				b.ResumeCoroutines();
 			}
 			CallEnabled( "LateUpdate" );
-			foreach( var go in objects.Where( g => g.activeInHierarchy && !g.IsAsset ).ToList() )
+			foreach( var go in objects.Where( g => g.InScene ).ToList() )
 			{
 				foreach( var a in go.components.OfType<Animation>() )
 				{
@@ -161,7 +161,7 @@ namespace UnityEngine
 		// Enabled or not, the awakened behaviours on active scene objects, in creation order.
 		static List<MonoBehaviour> Live()
 		{
-			return objects.Where( g => g.activeInHierarchy && !g.IsAsset )
+			return objects.Where( g => g.InScene )
 				.SelectMany( g => g.components.OfType<MonoBehaviour>() )
 				.Where( b => b.awoken && !b.destroyed ).ToList();
 		}

@@ -126,6 +126,8 @@ namespace UnityEngine
 		public Animation animation { get { return GetComponent<Animation>(); } }
 
 		internal bool IsAsset { get { return transform.Root.gameObject.asset; } }
+		// Active, and in the running scene rather than in a prefab.
+		internal bool InScene { get { return activeInHierarchy && !IsAsset; } }
 
 		public bool activeInHierarchy
 		{

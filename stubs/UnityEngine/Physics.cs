@@ -37,7 +37,7 @@ namespace UnityEngine
 			get { var s = transform.localScale; return new Vector3( size.x * s.x, size.y * s.y, size.z * s.z ) * 0.5f; }
 		}
 
-		internal bool Live { get { return enabled && !destroyed && gameObject.activeInHierarchy && !gameObject.IsAsset; } }
+		internal bool Live { get { return enabled && !destroyed && gameObject.InScene; } }
 
 		// The rigidbody on this object or the nearest parent.
 		internal Rigidbody Body
@@ -99,7 +99,7 @@ namespace UnityEngine
 
 		internal static void Step( float dt )
 		{
-			foreach( var body in Engine.objects.Where( g => g.activeInHierarchy && !g.IsAsset ).Select( g => g.GetComponent<Rigidbody>() ).Where( r => r != null ).ToList() )
+			foreach( var body in Engine.objects.Where( g => g.InScene ).Select( g => g.GetComponent<Rigidbody>() ).Where( r => r != null ).ToList() )
 			{
 				body.velocity += body.acceleration * dt;
 				body.acceleration = Vector3.zero;
